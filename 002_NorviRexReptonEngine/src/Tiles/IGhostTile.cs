@@ -1,0 +1,9 @@
+namespace NorviRex.Repton.Engine.Tiles
+{
+	/// <summary>
+	/// Description of IGhostTile.
+	/// </summary>
+	public interface IGhostTile
+	{
+	}
+}
