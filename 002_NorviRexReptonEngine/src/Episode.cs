@@ -256,6 +256,17 @@ namespace NorviRex.Repton.Engine
 			return limits;
 		}
 
+		/// <summary>
+		/// 8 levels × 4 entries × 4 signed bytes: source X, source Y, destination X, destination Y;
+		/// a byte 255 reads as -1. Returns { source, destination }.
+		/// </summary>
+		private static MapPoint[] DecodeTransporter(byte[] b, int number, int i)
+		{
+			int offset = number * 16 + i * 4;
+			return new MapPoint[] { new MapPoint((sbyte)b[offset], (sbyte)b[offset + 1]),
+			                        new MapPoint((sbyte)b[offset + 2], (sbyte)b[offset + 3]) };
+		}
+
 
 		/// <summary>
 		/// Each level has an 8-byte slot; byte j is XORed with 63 - j, and a carriage return ends

@@ -1,0 +1,9 @@
+namespace NorviRex.Repton.Engine.Tiles
+{
+	/// <summary>
+	/// Description of IRoll.
+	/// </summary>
+	public interface IRoll
+	{
+	}
+}

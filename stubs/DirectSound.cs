@@ -1,0 +1,69 @@
+// Stand-in for Managed DirectX DirectSound and AudioVideoPlayback, which no registry serves and
+// which run on Windows only: silent devices that take the sounds and tracks and play nothing.
+using System.IO;
+using System.Windows.Forms;
+
+namespace Microsoft.DirectX.DirectSound
+{
+	public enum CooperativeLevel
+	{
+		Normal
+	}
+
+	public enum BufferPlayFlags
+	{
+		Default
+	}
+
+	public class Device
+	{
+		public void SetCooperativeLevel(Control owner, CooperativeLevel level)
+		{
+		}
+	}
+
+	public class SecondaryBuffer
+	{
+		private byte[] data;
+
+		public SecondaryBuffer(Stream source, Device device)
+		{
+			MemoryStream copy = new MemoryStream();
+			source.CopyTo(copy);
+			data = copy.ToArray();
+		}
+
+		public void Play(int priority, BufferPlayFlags flags)
+		{
+		}
+	}
+}
+
+namespace Microsoft.DirectX.AudioVideoPlayback
+{
+	public class Audio
+	{
+		private string fileName;
+
+		public Audio(string fileName)
+		{
+			if (!File.Exists(fileName))
+			{
+				throw new FileNotFoundException("Track not found", fileName);
+			}
+			this.fileName = fileName;
+		}
+
+		public void Play()
+		{
+		}
+
+		public void Pause()
+		{
+		}
+
+		public void Stop()
+		{
+		}
+	}
+}
