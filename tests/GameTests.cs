@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using NorviRex.Repton.Engine;
+using Xunit;
+using static NorviRex.Tests.GameDriver;
+
+namespace NorviRex.Tests
+{
+	/// <summary>
+	/// The jobs through Game on a window, with screen A of PRELUDE: Repton at (1, 1), then a diamond,
+	/// the crown, a diamond and the bomb to his right.
+	/// </summary>
+	public class GameTests
+	{
+		[Fact]
+		public void TitleShowsForThreeSecondsThenTheStartMenu()
+		{
+			Stopwatch clock = Stopwatch.StartNew();
+			Run(form => new Func<bool>[] { State(GameState.StartMenu), () => clock.ElapsedMilliseconds >= 3000 && GameData.EpisodeName == "PRELUDE" });
+		}
+
+		private static IEnumerable<Func<bool>> Play(KeyForm form)
+		{
+			yield return State(GameState.StartMenu);
+			yield return form.Hold(State(GameState.InGame), Keys.Space);
+		}
+
+		[Fact]
+		public void SpaceStartsPlayAndTheArrowsMoveReptonOntoADiamond()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(() => GameData.Score == 5, Keys.Right),
+				Wait(1200),
+				() => GameData.DiamondsLeft == 1 && GameTimer.GetSecondsLeft() < 4500 }));
+		}
+
+		[Fact]
+		public void ReturnPausesOnTheStatusScreenAndSpaceResumes()
+		{
+			long time = 0;
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(State(GameState.InGameMenu), Keys.Return),
+				() => { time = GameTimer.GetSecondsLeft(); return true; },
+				Wait(1200),
+				() => GameTimer.GetSecondsLeft() == time && GameData.CurrentEpisode == 0 && GameData.Password == "AMBER",
+				form.Hold(State(GameState.InGame), Keys.Space) }));
+		}
+
+		[Fact]
+		public void MShowsTheMapAndMReturnsToPlay()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(State(GameState.ShowingMap), Keys.M), Wait(200),
+				form.Hold(State(GameState.InGame), Keys.M) }));
+		}
+
+		[Fact]
+		public void EscapeCostsALifeAndTheLastOneReturnsToTheStartMenu()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(State(GameState.ReptonDying), Keys.Escape),
+				() => GameData.GameState == GameState.InGameMenu && GameData.Lives == 2,
+				form.Hold(State(GameState.InGame), Keys.Space),
+				form.Hold(State(GameState.ReptonDying), Keys.Escape),
+				() => GameData.GameState == GameState.InGameMenu && GameData.Lives == 1,
+				form.Hold(State(GameState.InGame), Keys.Space),
+				form.Hold(State(GameState.ReptonDying), Keys.Escape),
+				() => GameData.GameState == GameState.StartMenu && GameData.Lives == 3 }));
+		}
+
+		[Fact]
+		public void RunningOutOfTimeKillsRepton()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				() => { GameTimer.TimerLength = 15; return true; },
+				() => GameData.GameState == GameState.InGameMenu && GameData.Lives == 2 }));
+		}
+
+		[Fact]
+		public void ShiftRRestartsFromTheStatusScreen()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(() => GameData.Score == 5, Keys.Right),
+				form.Hold(State(GameState.InGameMenu), Keys.Return),
+				form.Hold(State(GameState.ReptonDying), Keys.ShiftKey, Keys.R),
+				() => GameData.GameState == GameState.StartMenu && GameData.Score == 0 && GameData.Lives == 3 }));
+		}
+
+		[Fact]
+		public void SThenBSelectsTheSecondEpisode()
+		{
+			Run(form => new Func<bool>[] {
+				State(GameState.StartMenu),
+				form.Hold(State(GameState.EpisodeSelection), Keys.S),
+				form.Hold(() => GameData.GameState == GameState.StartMenu && GameData.EpisodeName == "TOCCATA", Keys.B) });
+		}
+
+		[Fact]
+		public void EscapeAtTheStartMenuEndsTheGame()
+		{
+			Assert.Equal(GameState.Exiting, Run(form => new Func<bool>[] { State(GameState.StartMenu), form.Hold(() => false, Keys.Escape) }));
+		}
+
+		[Fact]
+		public void TheWindowTakesTheScreenSizeOfTheSettings()
+		{
+			KeyForm window = null;
+			Run(form => { window = form; return Play(form).Concat(new Func<bool>[] { Wait(300), () => window.ClientSize == new Size(1024, 768) }); }, 1024, 768);
+		}
+	}
+}
