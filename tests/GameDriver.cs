@@ -88,7 +88,7 @@ namespace NorviRex.Tests
 					}
 					if (more && stepClock.ElapsedMilliseconds > 20000)
 					{
-						throw new TimeoutException("Step timed out in state " + GameData.GameState);
+						throw new TimeoutException("Step timed out in state " + GameData.GameState + " " + GameData.CurrentEpisode + " " + GameData.Password + " " + GameData.DiamondsLeft + " " + GameData.MonstersLeft);
 					}
 				}
 				catch (Exception e)

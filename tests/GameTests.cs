@@ -112,5 +112,58 @@ namespace NorviRex.Tests
 			KeyForm window = null;
 			Run(form => { window = form; return Play(form).Concat(new Func<bool>[] { Wait(300), () => window.ClientSize == new Size(1024, 768) }); }, 1024, 768);
 		}
+
+		private static Func<bool> EnterPassword(string password)
+		{
+			return delegate
+			{
+				PasswordForm dialog = Application.OpenForms.OfType<PasswordForm>().FirstOrDefault();
+				if (dialog != null)
+				{
+					dialog.Controls.OfType<TextBox>().First().Text = password;
+					dialog.DialogResult = DialogResult.OK;
+				}
+				return dialog != null;
+			};
+		}
+
+		[Fact]
+		public void APasswordLoadsItsScreenAndAnUnknownOneKeepsTheScreenLoaded()
+		{
+			Run(form => new Func<bool>[] {
+				State(GameState.StartMenu),
+				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
+				EnterPassword("WRONG"),
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 0 && GameData.Password == "AMBER" && GameData.DiamondsLeft == 2,
+				form.Hold(State(GameState.InGame), Keys.Space),
+				Wait(300),
+				form.Hold(State(GameState.ReptonDying), Keys.ShiftKey, Keys.R),
+				State(GameState.StartMenu),
+				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
+				EnterPassword("GRANITE"),
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 6 && GameData.Password == "GRANITE",
+				() => GameData.DiamondsLeft == 2 && GameData.MonstersLeft == 0 && GameTimer.GetSecondsLeft() == 600 });
+		}
+
+		[Fact]
+		public void TheBombLoadsTheNextScreenWithItsOwnCounts()
+		{
+			Run(form => Play(form).Concat(new Func<bool>[] {
+				form.Hold(() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 1, Keys.Right),
+				() => GameData.DiamondsLeft == 4 && GameData.MonstersLeft == 0 && GameData.Password == "BASALT" }));
+		}
+
+		[Fact]
+		public void FinishingTheLastScreenEndsTheGame()
+		{
+			Run(form => new Func<bool>[] {
+				State(GameState.StartMenu),
+				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
+				EnterPassword("HARBOUR"),
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 7,
+				form.Hold(State(GameState.InGame), Keys.Space),
+				() => { GameData.GameState = GameState.EndLevel; return true; },
+				() => GameData.GameState == GameState.StartMenu && GameData.CurrentEpisode == 0 && GameData.Lives == 3 });
+		}
 	}
 }

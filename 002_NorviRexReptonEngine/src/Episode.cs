@@ -99,14 +99,14 @@ namespace NorviRex.Repton.Engine
 		{
 			get
 			{
-				// Fully decodes each level, sprites included, until the password matches; returns
-				// null if none does, and leaves MapNumber at the last level tried.
+				// Only the level whose password matches is decoded; returns null if none does, and
+				// then leaves MapNumber and the counts in GameData as they were.
+				string[] passwords = DecodePasswords(passwordBytes);
 				for (int i = 0; i < 8; i+=1)
 				{
-					Map m = this[i];
-					if (m.Password.Equals(password))
+					if (password.Equals(passwords[i]))
 					{
-						return m;
+						return this[i];
 					}
 				}
 				return null;

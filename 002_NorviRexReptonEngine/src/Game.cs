@@ -434,19 +434,28 @@ namespace NorviRex.Repton.Engine
 						break;
 					case GameState.PasswordEntered:
 						// LoadLevel(password) sets CurrentEpisode to -1 when the password is
-						// unknown. The menu render reads that value to choose its message.
+						// unknown. The menu render reads that value to choose its message, and the
+						// status screen then shows the screen that is loaded.
 						LoadLevel(GameData.EnteredPassword);
 						inGameMenu.Render(graphicsHandler.RenderSurface);
 						graphicsHandler.Flip();
 						Thread.Sleep(1000);
+						GameData.CurrentEpisode = episodes[GameData.EpisodeName].MapNumber;
 						GameData.GameState = GameState.InGameMenu;
 						break;
 					case GameState.EndLevel:
-						// Moves on to the next screen of the same episode. The indexer on Episode
-						// decides what happens past the last screen.
+						// Moves on to the next screen of the same episode. Past the last screen the
+						// game ends as it does when the last life is lost.
 						GameData.CurrentEpisode++;
 						soundHandler.PauseMusic();
 						GameTimer.Pause();
+						if (GameData.CurrentEpisode >= map.Episode.Levels)
+						{
+							GameData.Lives = 0;
+							GameData.GameState = GameState.ReptonKilled;
+							break;
+						}
+						GameData.MonstersLeft = 0;
 						LoadLevel();
 						GameData.GameState = GameState.InGameMenu;
 						inGameMenu.Render(graphicsHandler.RenderSurface);
@@ -532,21 +541,21 @@ namespace NorviRex.Repton.Engine
 		/// <param name="password"></param>
 		protected void LoadLevel(string password)
 		{
-			try
-			{
-				map.Reset();
-			}
-			catch{}
-
 			Episode e = episodes[GameData.EpisodeName];
-			// The password is looked up only within the currently selected episode.
-			map = e[password];
-
-			// e.MapNumber is read as the index of the map found by the password lookup.
-			if (map != null)
-				GameData.CurrentEpisode = e.MapNumber;
-			else
+			// The password is looked up only within the currently selected episode; an unknown one
+			// keeps the loaded map and its counts.
+			if (e[password] == null)
+			{
 				GameData.CurrentEpisode = -1;
+				return;
+			}
+
+			// e.MapNumber is the index of the map found by the password lookup; it is loaded afresh
+			// with only its own counts.
+			GameData.CurrentEpisode = e.MapNumber;
+			GameData.DiamondsLeft = 0;
+			GameData.MonstersLeft = 0;
+			LoadLevel();
 		}
 
 		protected void RestoreSurfaces(Object Sender, EventArgs e)

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -29,6 +30,20 @@ namespace NorviRex.Repton.Engine
 			AcceptButton = ok;
 			CancelButton = cancel;
 			Controls.AddRange(new Control[] { passwordBox, ok, cancel });
+		}
+
+		/// <summary>
+		/// Without a window manager nothing hands the focus back to the game's window once the
+		/// dialog has gone, so this asks for it.
+		/// </summary>
+		protected override void OnClosed(EventArgs e)
+		{
+			base.OnClosed(e);
+			Form owner = Owner;
+			if (owner != null)
+			{
+				owner.BeginInvoke(new MethodInvoker(delegate { owner.Focus(); }));
+			}
 		}
 
 		public string Password
