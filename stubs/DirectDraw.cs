@@ -231,6 +231,9 @@ namespace Microsoft.DirectX.DirectDraw
 			{
 				window.DrawImage(source.image, new Rectangle(0, 0, source.image.Width, source.image.Height));
 			}
+			// Asking the X server where the pointer is sends the drawing it still holds back, so the
+			// frame shows at once even when the game sleeps after it.
+			Point pointer = Cursor.Position;
 		}
 	}
 }
