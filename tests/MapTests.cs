@@ -1,6 +1,7 @@
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using NorviRex.Repton.Engine;
 using NorviRex.Repton.Engine.Tiles;
 using Xunit;
@@ -154,13 +155,23 @@ namespace NorviRex.Tests
 		}
 
 		[Fact]
-		public void TheKeyTurnsSafesIntoDiamonds()
+		public void TheKeyTurnsSafesIntoDiamondsAndATimeCapsuleRestartsTheCountdown()
 		{
 			Map map = Screen(1);
 			Move(map, Directions.Right);
 			Move(map, Directions.Right);
 			Assert.IsType<Diamond>(map[P(2, 3)]);
 			Assert.Equal(4, GameData.DiamondsLeft);
+
+			GameTimer.Init();
+			GameTimer.TimerLength = map.TimeLimit;
+			GameTimer.Start();
+			Thread.Sleep(1100);
+			Assert.True(GameTimer.GetSecondsLeft() < map.TimeLimit);
+			Move(map, Directions.Right);
+			Move(map, Directions.Right);
+			Move(map, Directions.Right);
+			Assert.Equal(map.TimeLimit, GameTimer.GetSecondsLeft());
 		}
 
 		[Fact]
