@@ -113,17 +113,22 @@ namespace NorviRex.Tests
 			Run(form => { window = form; return Play(form).Concat(new Func<bool>[] { Wait(300), () => window.ClientSize == new Size(1024, 768) }); }, 1024, 768);
 		}
 
-		private static Func<bool> EnterPassword(string password)
+		/// <summary>
+		/// Holds P until the password dialog opens, then types the password and presses OK.
+		/// </summary>
+		private static Func<bool> EnterPassword(KeyForm form, string password)
 		{
+			Func<bool> open = form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P);
 			return delegate
 			{
-				PasswordForm dialog = Application.OpenForms.OfType<PasswordForm>().FirstOrDefault();
-				if (dialog != null)
+				if (!open())
 				{
-					dialog.Controls.OfType<TextBox>().First().Text = password;
-					dialog.DialogResult = DialogResult.OK;
+					return false;
 				}
-				return dialog != null;
+				PasswordForm dialog = Application.OpenForms.OfType<PasswordForm>().First();
+				dialog.Controls.OfType<TextBox>().First().Text = password;
+				dialog.DialogResult = DialogResult.OK;
+				return true;
 			};
 		}
 
@@ -132,15 +137,13 @@ namespace NorviRex.Tests
 		{
 			Run(form => new Func<bool>[] {
 				State(GameState.StartMenu),
-				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
-				EnterPassword("WRONG"),
+				EnterPassword(form, "WRONG"),
 				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 0 && GameData.Password == "AMBER" && GameData.DiamondsLeft == 2,
 				form.Hold(State(GameState.InGame), Keys.Space),
 				Wait(300),
 				form.Hold(State(GameState.ReptonDying), Keys.ShiftKey, Keys.R),
 				State(GameState.StartMenu),
-				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
-				EnterPassword("GRANITE"),
+				EnterPassword(form, "GRANITE"),
 				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 6 && GameData.Password == "GRANITE",
 				() => GameData.DiamondsLeft == 2 && GameData.MonstersLeft == 0 && GameTimer.GetSecondsLeft() == 600 });
 		}
@@ -158,8 +161,7 @@ namespace NorviRex.Tests
 		{
 			Run(form => new Func<bool>[] {
 				State(GameState.StartMenu),
-				form.Hold(() => Application.OpenForms.OfType<PasswordForm>().Any(), Keys.P),
-				EnterPassword("HARBOUR"),
+				EnterPassword(form, "HARBOUR"),
 				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 7,
 				form.Hold(State(GameState.InGame), Keys.Space),
 				() => { GameData.GameState = GameState.EndLevel; return true; },
