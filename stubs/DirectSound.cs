@@ -1,6 +1,7 @@
 // Stand-in for Managed DirectX DirectSound and AudioVideoPlayback, which no registry serves and
 // which run on Windows only: silent devices that take the sounds and tracks and play nothing.
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Microsoft.DirectX.DirectSound
@@ -41,6 +42,8 @@ namespace Microsoft.DirectX.DirectSound
 
 namespace Microsoft.DirectX.AudioVideoPlayback
 {
+	// Play, Pause and Stop do nothing, so they are kept from being inlined: a traced run
+	// (mono --trace) still shows the program's calls to its music.
 	public class Audio
 	{
 		private string fileName;
@@ -54,14 +57,17 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 			this.fileName = fileName;
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Play()
 		{
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Pause()
 		{
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Stop()
 		{
 		}

@@ -575,8 +575,8 @@ namespace NorviRex.Repton.Engine
 				inGameMenu.RestoreSurface();
 			}
 
-			// The sound handler is recreated on each focus gain, so any music state held by the
-			// old instance is not carried over.
+			// The sound handler is recreated on each focus gain; the music it plays is shared
+			// by every handler, so it carries over.
 			soundHandler = new SoundHandler(this);
 		}
 

@@ -13,9 +13,10 @@ namespace NorviRex.Repton.Engine
 	{
 		protected Device soundDevice = null;
 		protected SecondaryBuffer[] effects = null;
-		protected string[] musicFiles = null;
-		protected Audio music = null;
-		protected int currentFile = 0;
+		// The music is one for the whole program, shared by every handler.
+		protected static string[] musicFiles = null;
+		protected static Audio music = null;
+		protected static int currentFile = 0;
 
 		/// <summary>
 		/// Loads one effect for each Sounds value, from "NorviRex.Repton.Sounds.{name}.wav" in this assembly.
