@@ -39,7 +39,6 @@ namespace Microsoft.DirectX.DirectDraw
 	public struct ColorKey
 	{
 		public int ColorSpaceLowValue;
-		public int ColorSpaceHighValue;
 	}
 
 	public class SurfaceLostException : Exception

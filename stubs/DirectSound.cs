@@ -25,13 +25,9 @@ namespace Microsoft.DirectX.DirectSound
 
 	public class SecondaryBuffer
 	{
-		private byte[] data;
-
 		public SecondaryBuffer(Stream source, Device device)
 		{
-			MemoryStream copy = new MemoryStream();
-			source.CopyTo(copy);
-			data = copy.ToArray();
+			source.CopyTo(Stream.Null);
 		}
 
 		public void Play(int priority, BufferPlayFlags flags)
@@ -46,15 +42,12 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 	// (mono --trace) still shows the program's calls to its music.
 	public class Audio
 	{
-		private string fileName;
-
 		public Audio(string fileName)
 		{
 			if (!File.Exists(fileName))
 			{
 				throw new FileNotFoundException("Track not found", fileName);
 			}
-			this.fileName = fileName;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
