@@ -103,11 +103,19 @@ namespace Microsoft.DirectX.DirectDraw
 			get;
 			set;
 		}
+
+		public void Dispose()
+		{
+		}
 	}
 
 	public class GammaControl
 	{
 		public GammaControl(Surface surface)
+		{
+		}
+
+		public void Dispose()
 		{
 		}
 	}
@@ -165,6 +173,19 @@ namespace Microsoft.DirectX.DirectDraw
 				description.Height = image.Height;
 				return description;
 			}
+		}
+
+		/// <summary>
+		/// Releases the surface with its back buffer.
+		/// </summary>
+		public void Dispose()
+		{
+			if (backBuffer != null)
+			{
+				backBuffer.Dispose();
+			}
+			graphics.Dispose();
+			image.Dispose();
 		}
 
 		public Surface GetAttachedSurface(SurfaceCaps caps)

@@ -21,6 +21,10 @@ namespace Microsoft.DirectX.DirectSound
 		public void SetCooperativeLevel(Control owner, CooperativeLevel level)
 		{
 		}
+
+		public void Dispose()
+		{
+		}
 	}
 
 	public class SecondaryBuffer
@@ -31,6 +35,10 @@ namespace Microsoft.DirectX.DirectSound
 		}
 
 		public void Play(int priority, BufferPlayFlags flags)
+		{
+		}
+
+		public void Dispose()
 		{
 		}
 	}

@@ -54,7 +54,10 @@ namespace NorviRex.Tests
 		[Fact]
 		public void MShowsTheMapAndMReturnsToPlay()
 		{
-			Run(form => Play(form).Concat(new Func<bool>[] {
+			Run(form => new Func<bool>[] {
+				State(GameState.StartMenu),
+				form.Hold(Wait(200), Keys.M), Wait(200),
+				State(GameState.StartMenu) }.Concat(Play(form)).Concat(new Func<bool>[] {
 				form.Hold(State(GameState.ShowingMap), Keys.M), Wait(200),
 				form.Hold(State(GameState.InGame), Keys.M) }));
 		}

@@ -103,9 +103,10 @@ namespace NorviRex.Repton.Engine
 			}
 			finally // make sure we exit windowed mode afterwards
 			{
-				// This runs on every exit path, including exceptions. If the graphics handler was
-				// never created, this line itself throws.
-				graphicsHandler.DDDevice.FlipToGdiSurface();
+				// This runs on every exit path, including exceptions, unless the graphics handler
+				// was never created.
+				if (graphicsHandler != null)
+					graphicsHandler.DDDevice.FlipToGdiSurface();
 			}
 		}
 
@@ -160,6 +161,7 @@ namespace NorviRex.Repton.Engine
 						// state, not here.
 						GameData.EnteredPassword = f.Password;;
 					}
+					f.Dispose();
 
 					return;
 				}
@@ -333,13 +335,13 @@ namespace NorviRex.Repton.Engine
 					}
 
 					// The previous state of the M key is compared so that one press toggles the
-					// map once and does not flicker while the key is held. Pressing M in any other
-					// state, such as a menu, switches straight to InGame.
+					// map once and does not flicker while the key is held. In any other state, such
+					// as a menu or while Repton dies, M does nothing.
 					if (keys[Key.M] && !previousMapKeyState)
 					{
 						if (GameData.GameState == GameState.InGame)
 							GameData.GameState = GameState.ShowingMap;
-						else
+						else if (GameData.GameState == GameState.ShowingMap)
 							GameData.GameState = GameState.InGame;
 					}
 					
@@ -575,9 +577,14 @@ namespace NorviRex.Repton.Engine
 				inGameMenu.RestoreSurface();
 			}
 
-			// The sound handler is recreated on each focus gain; the music it plays is shared
-			// by every handler, so it carries over.
+			// The sound handler is recreated on each focus gain, the old one is released and the
+			// map is handed the new one; the music is shared by every handler, so it carries over.
+			soundHandler.Dispose();
 			soundHandler = new SoundHandler(this);
+			if (map != null)
+			{
+				map.Sound = soundHandler;
+			}
 		}
 
 		#region IRenderTarget specific items

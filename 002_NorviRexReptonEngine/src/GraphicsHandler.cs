@@ -124,8 +124,12 @@ namespace NorviRex.Repton.Engine
 			}
 			catch (SurfaceLostException)
 			{
-				// A lost surface is rebuilt, and that frame is dropped. Bitmap surfaces are
-				// restored separately, when focus is regained.
+				// A lost surface is released with its clipper and gamma control and rebuilt, and
+				// that frame is dropped. Bitmap surfaces are restored separately, when focus is
+				// regained.
+				gammaControl.Dispose();
+				graphicsClipper.Dispose();
+				surfacePrimary.Dispose();
 				createSurfaces(); // restore lost surface
 			}
 		}

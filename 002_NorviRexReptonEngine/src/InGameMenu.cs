@@ -8,6 +8,11 @@ namespace NorviRex.Repton.Engine
 	{
 		protected BitmapObject screen = null;
 		/// <summary>
+		/// The menu's font and its GDI handle, made on the first render and kept for every other.
+		/// </summary>
+		private Font gdiFont = null;
+		private IntPtr fontHandle = IntPtr.Zero;
+		/// <summary>
 		/// Diamond counts above this are shown as "Plenty!" instead of a number.
 		/// </summary>
 		private static int plentyThreshold = 20;
@@ -27,10 +32,12 @@ namespace NorviRex.Repton.Engine
 				screen.DrawBitmap(surface, 0, 0);
 
 				// specify the font
-				Font gdiFont = new Font("Lucida Console", 20, FontStyle.Bold, GraphicsUnit.Pixel);
-				// A new GDI font handle is created on every render, and none is ever released
-				// here.
-				surface.FontHandle = gdiFont.ToHfont();
+				if (gdiFont == null)
+				{
+					gdiFont = new Font("Lucida Console", 20, FontStyle.Bold, GraphicsUnit.Pixel);
+					fontHandle = gdiFont.ToHfont();
+				}
+				surface.FontHandle = fontHandle;
 				surface.ForeColor = Color.Red;
 				surface.FontBackColor = Color.Black;
 				surface.FontTransparency = true;

@@ -28,9 +28,9 @@ namespace NorviRex.Repton.Engine
 		}
 
 		private ArrayList spriteList = new ArrayList();
-		private BitmapObject[] bitmapObject = null;
-		private BitmapObject[] smallBitmapObject = null;
-		private BitmapObject[] deathAnim = null;
+		[NonSerialized] private BitmapObject[] bitmapObject = null;
+		[NonSerialized] private BitmapObject[] smallBitmapObject = null;
+		[NonSerialized] private BitmapObject[] deathAnim = null;
 		/// <summary>
 		/// Each entry is an index into deathAnim (frames 0 to 5), and Render uses one entry per
 		/// call. The 21 entries make the explosion last 21 renders, with earlier frames held
@@ -49,7 +49,7 @@ namespace NorviRex.Repton.Engine
 		private string password = "";
 		private int timeLimit = 0;
 		private static ArrayList ignoreTiles = new ArrayList(10);
-		private SoundHandler sound = null;
+		[NonSerialized] private SoundHandler sound = null;
 
 		public Map(MapSize size, Episode episode)
 		{
@@ -296,11 +296,11 @@ namespace NorviRex.Repton.Engine
 
 					// Place the new tile: First clear
 					tile.MoveStep = 0;
-					// Fungus leaves its old cell untouched, so that cell still refers to the same
-					// object and the fungus spreads rather than moves.
+					// Fungus leaves its old cell untouched and a new fungus grows into the next one,
+					// so the fungus spreads rather than moves.
 					if (!(tile is Fungus)) { this[tile.MapPoint] = new NorviRex.Repton.Engine.Tiles.Empty(); }
-                    // After this assignment, MapPoint is the new cell.
-                    this[tile.MapPoint + tile.MoveDirection] = tile;
+                    // After this assignment, a moved tile's MapPoint is the new cell.
+                    this[tile.MapPoint + tile.MoveDirection] = (tile is Fungus) ? new Fungus() : tile;
                     try {tile.MoveDirection = Directions.Stationary;}
                     catch {}
 				}
@@ -443,7 +443,7 @@ namespace NorviRex.Repton.Engine
 						{
 							if (sound != null) sound.PlaySound(Sounds.Repton_Die);
 							GameData.GameState = GameState.ReptonDying;
-							return;
+							break;
 						}
 					}
 				}
@@ -453,6 +453,11 @@ namespace NorviRex.Repton.Engine
 			foreach (Sprite sprite in removeSprites)
 			{
 				this.spriteList.Remove(sprite);
+			}
+
+			if (GameData.GameState == GameState.ReptonDying)
+			{
+				return;
 			}
 
 			// Pick a random point - only a fungus at this point may grow this time round

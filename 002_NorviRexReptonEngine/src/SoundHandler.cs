@@ -9,7 +9,7 @@ namespace NorviRex.Repton.Engine
 	/// <summary>
 	/// Plays the sound effects through DirectSound and the music tracks through AudioVideoPlayback.
 	/// </summary>
-	public class SoundHandler
+	public class SoundHandler : IDisposable
 	{
 		protected Device soundDevice = null;
 		protected SecondaryBuffer[] effects = null;
@@ -33,6 +33,18 @@ namespace NorviRex.Repton.Engine
 				Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("NorviRex.Repton.Sounds." + names[i] + ".wav");
 				effects[i] = new SecondaryBuffer(stream, soundDevice);
 			}
+		}
+
+		/// <summary>
+		/// Releases the effects and the sound device; the music is shared and stays.
+		/// </summary>
+		public void Dispose()
+		{
+			foreach (SecondaryBuffer effect in effects)
+			{
+				effect.Dispose();
+			}
+			soundDevice.Dispose();
 		}
 
 		/// <summary>
