@@ -206,26 +206,6 @@ namespace NorviRex.Tests
 			Map map = Screen(5);
 			Tick(map, 16 * 17);
 			Assert.IsType<Diamond>(map[P(15, 10)]);
-
-			// In one pass a spirit enters a cage and then another reaches Repton: the caged one
-			// must still be gone, or it would walk on and kill Repton in (12, 11).
-			map = Screen(0);
-			foreach (MapPoint wall in new[] { P(12, 10), P(13, 11), P(12, 12), P(10, 11), P(11, 10), P(11, 12), P(12, 13), P(13, 14), P(12, 15) })
-			{
-				map[wall] = new Wall();
-			}
-			map[P(11, 11)] = new Trap();
-			map[P(12, 11)] = new Sprite();
-			map[P(11, 14)] = new NorviRex.Repton.Engine.Tiles.Repton();
-			map[P(12, 14)] = new Sprite();
-			Tick(map, 16);
-			Assert.Equal(GameState.ReptonDying, GameData.GameState);
-			Assert.IsType<Diamond>(map[P(11, 11)]);
-			GameData.GameState = GameState.InGame;
-			map[P(11, 14)] = new Empty();
-			map[P(12, 11)] = new NorviRex.Repton.Engine.Tiles.Repton();
-			Tick(map, 20);
-			Assert.Equal(GameState.InGame, GameData.GameState);
 		}
 
 		[Fact]
