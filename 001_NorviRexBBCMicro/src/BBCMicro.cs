@@ -91,8 +91,7 @@ namespace NorviRex.BBCMicro
 		{
 			get
 			{
-				BBCDiskFile[] f = (BBCDiskFile[])files.ToArray(typeof(BBCDiskFile));
-				return f;
+				return (BBCDiskFile[])files.ToArray(typeof(BBCDiskFile));
 			}
 		}
 
@@ -119,8 +118,7 @@ namespace NorviRex.BBCMicro
 			StringBuilder sb = new StringBuilder(data.Length);
 			foreach (byte b in data)
 			{
-				char c = (char)b;
-				sb.Append(c);
+				sb.Append((char)b);
 			}
 			// Each byte maps straight to the char with the same code; Trim drops the space
 			// padding, so a name made only of spaces becomes empty.
