@@ -278,23 +278,23 @@ namespace NorviRex.Repton.Engine
 			StringBuilder sb = new StringBuilder();
 			int j = 0;
 			int map = -1;
-			bool flag = false;
+			bool passwordEnded = false;
 			for (int i = 63; i >= 0; i -= 1)
 			{
-				if ((j) % 8 == 0)
+				if (j % 8 == 0)
 				{
 					sb = new StringBuilder();
-					flag = false;
+					passwordEnded = false;
 					map +=1;
 				}
 				char c = (char)(b[j++] ^ i);
 				// A slot with no carriage return leaves that level's password null.
 				if (c == '\r')
 				{
-					flag = true;
+					passwordEnded = true;
 					passwords[map] = sb.ToString();
 				}
-				if (!flag)
+				if (!passwordEnded)
 				{
 					sb.Append(c);
 				}
@@ -331,7 +331,7 @@ namespace NorviRex.Repton.Engine
 					}
 					// Bits gathered least significant first land reversed; ReverseBits restores
 					// them, so stream bits 1,0,0,0,0 make 16, which reverses to 1.
-					newByte = (byte)(((byte)(newByte << 1)) | ((byte)(currentByte & 1)));
+					newByte = (byte)((newByte << 1) | (currentByte & 1));
 					currentByte >>= 1;
 				}
 
@@ -353,7 +353,7 @@ namespace NorviRex.Repton.Engine
 			byte result = 0;
 			for (int i = 0; i < n; i+=1)
 			{
-				result = (byte)(((byte)(result << 1)) | ((byte)(b & 1)));
+				result = (byte)((result << 1) | (b & 1));
 				b >>= 1;
 			}
 			return result;

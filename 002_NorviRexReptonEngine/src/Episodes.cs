@@ -73,8 +73,7 @@ namespace NorviRex.Repton.Engine
 					// 12768 is the same load address 0x31E0 that the folder check uses.
 					if (file.Directory == '$' && file.LoadAddress == 12768 && file.Length == 9760)
 					{
-						Episode episode=new Episode(file);
-						list.Add(episode);
+						list.Add(new Episode(file));
 					}
 				}
 			}
