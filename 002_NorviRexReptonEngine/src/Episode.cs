@@ -83,16 +83,6 @@ namespace NorviRex.Repton.Engine
 		}
 
 		/// <summary>
-		/// Declared static, so Episode.GetType() resolves here; the object-typed local sends the
-		/// inner call to object.GetType, which returns the Episode type.
-		/// </summary>
-		public static Type GetType()
-		{
-			object episode = new Episode();
-			return episode.GetType();
-		}
-
-		/// <summary>
 		/// Find the map with the specified password
 		/// </summary>
 		public Map this[string password]

@@ -22,7 +22,7 @@ namespace NorviRex.Repton.Engine
 			LoadEpisodesFromAssembly(episodeList, "DiskImages");
 			episodeList.Sort();
 			// ToArray with the Episode type yields a real Episode[] for the cast.
-			this.episodes = (Episode[])episodeList.ToArray(Episode.GetType());
+			this.episodes = (Episode[])episodeList.ToArray(typeof(Episode));
 		}
 
 		private void LoadEpisodesFromDirectory(IList list)
