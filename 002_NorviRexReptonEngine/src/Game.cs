@@ -43,8 +43,7 @@ namespace NorviRex.Repton.Engine
 			episodes = new Episodes();
 			inGameMenu = new InGameMenu();
 
-			System.Reflection.Assembly Assem = System.Reflection.Assembly.GetExecutingAssembly();
-			versionDetails = Assem.FullName;
+			versionDetails = System.Reflection.Assembly.GetExecutingAssembly().FullName;
 		}
 
 		/// <summary>
@@ -159,7 +158,7 @@ namespace NorviRex.Repton.Engine
 						GameData.GameState = GameState.PasswordEntered;
 						// The level itself is loaded by the render switch in the PasswordEntered
 						// state, not here.
-						GameData.EnteredPassword = f.Password;;
+						GameData.EnteredPassword = f.Password;
 					}
 					f.Dispose();
 
@@ -177,100 +176,100 @@ namespace NorviRex.Repton.Engine
 				// above do not apply in this state.
 				if (GameData.GameState == GameState.EpisodeSelection)
 				{
-					bool bYesNo = false;
+					bool episodeChosen = false;
 					
 					if (keys[Key.A])
 					{
 						GameData.EpisodeName = "PRELUDE";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.B])
 					{
 						GameData.EpisodeName = "TOCCATA";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.C])
 					{
 						GameData.EpisodeName = "FINALE";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.D])
 					{
 						GameData.EpisodeName = "NOW";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.E])
 					{
 						GameData.EpisodeName = "FUTURE";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.F])
 					{
 						GameData.EpisodeName = "PREHIST";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.G])
 					{
 						GameData.EpisodeName = "AMERICA";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.H])
 					{
 						GameData.EpisodeName = "AFRICA";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.I])
 					{
 						GameData.EpisodeName = "ARCTIC";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.J])
 					{
 						GameData.EpisodeName = "ORIENT";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.K])
 					{
 						GameData.EpisodeName = "OCEANS";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.L])
 					{
 						GameData.EpisodeName = "EGYPT";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.M])
 					{
 						GameData.EpisodeName = "VICTORI";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.N])
 					{
 						GameData.EpisodeName = "BABY";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.O])
 					{
 						GameData.EpisodeName = "SCHOOL";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.P])
 					{
 						GameData.EpisodeName = "TEENAGE";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.Q])
 					{
 						GameData.EpisodeName = "WORK";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 					if (keys[Key.R])
 					{
 						GameData.EpisodeName = "OAP";
-						bYesNo = true;
+						episodeChosen = true;
 					}
 
-					if (bYesNo)
+					if (episodeChosen)
 					{
 						// Choosing an episode restarts from its first screen with fresh lives and
 						// score.
