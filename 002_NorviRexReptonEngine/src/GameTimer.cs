@@ -14,7 +14,7 @@ namespace NorviRex.Repton.Engine
         static long lCurrentTime = 0;
         static long lTicksPerSecond = 0;
         static bool bInitialized = false;
-        static long lElapsedSeconds = 0;
+        static long lSecondsLeft = 0;
         static bool bRunning = false;
 
         [DllImport("kernel32")]
@@ -62,12 +62,12 @@ namespace NorviRex.Repton.Engine
                 // The integer division truncates to whole real seconds, and each one costs 15
                 // units. For example, with a limit of 600 and 10.9 s elapsed: 600 - 10*15 = 450.
                 // The result can go negative.
-                lElapsedSeconds = lTimerLength - ((lCurrentTime - lStartTime) / lTicksPerSecond) * 15;
+                lSecondsLeft = lTimerLength - ((lCurrentTime - lStartTime) / lTicksPerSecond) * 15;
             }
             else
-                lElapsedSeconds = lTimerLength;
+                lSecondsLeft = lTimerLength;
 
-            return lElapsedSeconds;
+            return lSecondsLeft;
         }
 
         public static void Pause()
