@@ -307,9 +307,9 @@ namespace NorviRex.Repton.Engine
 				else
 				{
 					// Check if this moves into a sprite
-					foreach (Sprite tile2 in spriteList)
+					foreach (Sprite sprite in spriteList)
 					{
-						if (tile2.MapPoint == tile.MapPoint + tile.MoveDirection)
+						if (sprite.MapPoint == tile.MapPoint + tile.MoveDirection)
 						{
 							if (sound != null) sound.PlaySound(Sounds.Repton_Die);
 							GameData.GameState = GameState.ReptonDying;
@@ -371,7 +371,7 @@ namespace NorviRex.Repton.Engine
 			// Clear the ignore list
 			ignoreTiles.Clear();
 
-			bool tMoved2 = false;
+			bool tIgnored = false;
 
 			// Move all the sprites
 			ArrayList removeSprites = new System.Collections.ArrayList();
@@ -485,9 +485,9 @@ namespace NorviRex.Repton.Engine
 					{
 						tempTile.MoveDirection = Directions.Down;
 						// Check for eggs which will break next time
-						Tile tempTile2 = this[tempTile.MapPoint.Down];
+						Tile tileBelow = this[tempTile.MapPoint.Down];
 						if (tempTile is Egg &&
-							!(this[tempTile2.MapPoint.Down] is IRollInto))
+							!(this[tileBelow.MapPoint.Down] is IRollInto))
 						{
 							if (sound != null) sound.PlaySound(Sounds.Egg_Crack);
 							((Egg)tempTile).IsBroken = true;
@@ -514,18 +514,18 @@ namespace NorviRex.Repton.Engine
                 {
                     // Check the ignore list - check to see if we have already moved a tile here
                     MapPoint mp = tempTile.MapPoint;
-                    tMoved2 = false;
+                    tIgnored = false;
 
                     foreach (MapPoint tp in ignoreTiles)
                     {
                         if (tp == mp)
                         {
-                            tMoved2 = true;
+                            tIgnored = true;
                             break;
                         }
                     }
 
-                    if (!tMoved2)
+                    if (!tIgnored)
                     {
                         // Now try and move the tile
                         this.MoveTile(tempTile);
