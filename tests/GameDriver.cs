@@ -88,7 +88,7 @@ namespace NorviRex.Tests
 					}
 					if (more && stepClock.ElapsedMilliseconds > 20000)
 					{
-						throw new TimeoutException("Step timed out in state " + GameData.GameState + " " + GameData.CurrentEpisode + " " + GameData.Password + " " + GameData.DiamondsLeft + " " + GameData.MonstersLeft);
+						throw new TimeoutException("Step timed out in state " + GameData.GameState + " " + GameData.CurrentLevel + " " + GameData.Password + " " + GameData.DiamondsLeft + " " + GameData.MonstersLeft);
 					}
 				}
 				catch (Exception e)

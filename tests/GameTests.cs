@@ -47,7 +47,7 @@ namespace NorviRex.Tests
 				form.Hold(State(GameState.InGameMenu), Keys.Return),
 				() => { time = GameTimer.GetSecondsLeft(); return true; },
 				Wait(1200),
-				() => GameTimer.GetSecondsLeft() == time && GameData.CurrentEpisode == 0 && GameData.Password == "AMBER",
+				() => GameTimer.GetSecondsLeft() == time && GameData.CurrentLevel == 0 && GameData.Password == "AMBER",
 				form.Hold(State(GameState.InGame), Keys.Space) }));
 		}
 
@@ -141,13 +141,13 @@ namespace NorviRex.Tests
 			Run(form => new Func<bool>[] {
 				State(GameState.StartMenu),
 				EnterPassword(form, "WRONG"),
-				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 0 && GameData.Password == "AMBER" && GameData.DiamondsLeft == 2,
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentLevel == 0 && GameData.Password == "AMBER" && GameData.DiamondsLeft == 2,
 				form.Hold(State(GameState.InGame), Keys.Space),
 				Wait(300),
 				form.Hold(State(GameState.ReptonDying), Keys.ShiftKey, Keys.R),
 				State(GameState.StartMenu),
 				EnterPassword(form, "GRANITE"),
-				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 6 && GameData.Password == "GRANITE",
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentLevel == 6 && GameData.Password == "GRANITE",
 				() => GameData.DiamondsLeft == 2 && GameData.MonstersLeft == 0 && GameTimer.GetSecondsLeft() == 600 });
 		}
 
@@ -155,7 +155,7 @@ namespace NorviRex.Tests
 		public void TheBombLoadsTheNextScreenWithItsOwnCounts()
 		{
 			Run(form => Play(form).Concat(new Func<bool>[] {
-				form.Hold(() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 1, Keys.Right),
+				form.Hold(() => GameData.GameState == GameState.InGameMenu && GameData.CurrentLevel == 1, Keys.Right),
 				() => GameData.DiamondsLeft == 4 && GameData.MonstersLeft == 0 && GameData.Password == "BASALT" }));
 		}
 
@@ -165,10 +165,10 @@ namespace NorviRex.Tests
 			Run(form => new Func<bool>[] {
 				State(GameState.StartMenu),
 				EnterPassword(form, "HARBOUR"),
-				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentEpisode == 7,
+				() => GameData.GameState == GameState.InGameMenu && GameData.CurrentLevel == 7,
 				form.Hold(State(GameState.InGame), Keys.Space),
 				() => { GameData.GameState = GameState.EndLevel; return true; },
-				() => GameData.GameState == GameState.StartMenu && GameData.CurrentEpisode == 0 && GameData.Lives == 3 });
+				() => GameData.GameState == GameState.StartMenu && GameData.CurrentLevel == 0 && GameData.Lives == 3 });
 		}
 	}
 }

@@ -434,23 +434,23 @@ namespace NorviRex.Repton.Engine
 						inGameMenu.Render(graphicsHandler.RenderSurface);
 						break;
 					case GameState.PasswordEntered:
-						// LoadLevel(password) sets CurrentEpisode to -1 when the password is
+						// LoadLevel(password) sets CurrentLevel to -1 when the password is
 						// unknown. The menu render reads that value to choose its message, and the
 						// status screen then shows the screen that is loaded.
 						LoadLevel(GameData.EnteredPassword);
 						inGameMenu.Render(graphicsHandler.RenderSurface);
 						graphicsHandler.Flip();
 						Thread.Sleep(1000);
-						GameData.CurrentEpisode = episodes[GameData.EpisodeName].MapNumber;
+						GameData.CurrentLevel = episodes[GameData.EpisodeName].MapNumber;
 						GameData.GameState = GameState.InGameMenu;
 						break;
 					case GameState.EndLevel:
 						// Moves on to the next screen of the same episode. Past the last screen the
 						// game ends as it does when the last life is lost.
-						GameData.CurrentEpisode++;
+						GameData.CurrentLevel++;
 						soundHandler.PauseMusic();
 						GameTimer.Pause();
-						if (GameData.CurrentEpisode >= map.Episode.Levels)
+						if (GameData.CurrentLevel >= map.Episode.Levels)
 						{
 							GameData.Lives = 0;
 							GameData.GameState = GameState.ReptonKilled;
@@ -528,7 +528,7 @@ namespace NorviRex.Repton.Engine
 			catch{}
 
 			Episode e = episodes[GameData.EpisodeName];
-			map = e[GameData.CurrentEpisode];
+			map = e[GameData.CurrentLevel];
 			map.Sound = soundHandler;
 
 			// The time limit is only stored here. The countdown begins when Space calls
@@ -547,13 +547,13 @@ namespace NorviRex.Repton.Engine
 			// keeps the loaded map and its counts.
 			if (e[password] == null)
 			{
-				GameData.CurrentEpisode = -1;
+				GameData.CurrentLevel = -1;
 				return;
 			}
 
 			// e.MapNumber is the index of the map found by the password lookup; it is loaded afresh
 			// with only its own counts.
-			GameData.CurrentEpisode = e.MapNumber;
+			GameData.CurrentLevel = e.MapNumber;
 			GameData.DiamondsLeft = 0;
 			GameData.MonstersLeft = 0;
 			LoadLevel();

@@ -39,14 +39,14 @@ namespace NorviRex.Repton.Engine
         }
 
         /// <summary>
-        /// Despite its name, this holds the screen index inside the episode: 0 is shown as "A", and
-        /// -1 means an unknown password.
+        /// The level inside the episode: 0 is shown as screen "A", and -1 means an unknown
+        /// password.
         /// </summary>
-        static int currentEpisode;
-        public static int CurrentEpisode
+        static int currentLevel;
+        public static int CurrentLevel
         {
-            get { return GameData.currentEpisode; }
-            set { GameData.currentEpisode = value; }
+            get { return GameData.currentLevel; }
+            set { GameData.currentLevel = value; }
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace NorviRex.Repton.Engine
             crowns = 0;
             score = 0;
             lives = 3;
-            currentEpisode = 0;
+            currentLevel = 0;
             monstersLeft = 0;
             diamondsLeft = 0;
         }

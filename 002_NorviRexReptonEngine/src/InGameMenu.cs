@@ -54,7 +54,7 @@ namespace NorviRex.Repton.Engine
 						surface.DrawText(200, 240, "   Score : " + GameData.Score, false);
 						surface.DrawText(200, 265, "  Crowns : " + GameData.Crowns, false);
 						// Converts the screen index to a letter: 0 becomes 'A' and 2 becomes 'C'.
-						surface.DrawText(200, 290, "  Screen : " + Convert.ToString(Convert.ToChar(GameData.CurrentEpisode + 65)), false);
+						surface.DrawText(200, 290, "  Screen : " + Convert.ToString(Convert.ToChar(GameData.CurrentLevel + 65)), false);
 						surface.DrawText(200, 315, "Diamonds : " + ((GameData.DiamondsLeft > plentyThreshold) ? "Plenty!" : GameData.DiamondsLeft.ToString()), false);
 						surface.DrawText(200, 340, "Monsters : " + (GameData.MonstersLeft), false);
 						surface.DrawText(200, 365, "Password : " + GameData.Password, false);
@@ -103,10 +103,10 @@ namespace NorviRex.Repton.Engine
 						surface.DrawText(200, 190, "[" + GameData.EnteredPassword + "]", false);
 						// -1 is the value LoadLevel(password) uses for a password it does not
 						// recognise.
-						if (GameData.CurrentEpisode == -1)
+						if (GameData.CurrentLevel == -1)
 							surface.DrawText(200, 240, "Password not recognised", false);
 						else
-							surface.DrawText(200, 240, "  Screen : " + Convert.ToString(Convert.ToChar(GameData.CurrentEpisode + 65)), false);
+							surface.DrawText(200, 240, "  Screen : " + Convert.ToString(Convert.ToChar(GameData.CurrentLevel + 65)), false);
 
 						break;
 
