@@ -181,14 +181,14 @@ namespace NorviRex.Repton.Engine
 			int x = 0;
 			int y = 0;
 
-			int[] sizes = { 8, 4, 2, 1 };
+			int[] bitMasks = { 8, 4, 2, 1 };
 			for (int i = 0; i < 128; i+=1)
 			{
 				for (int s = 0; s < 4; s+=1)
 				{
 					// Pixel s takes low-nibble bit 3 - s as colour bit 0 and high-nibble bit 7 - s
 					// as colour bit 1; byte 0x80 gives colours 2, 0, 0, 0.
-					Color c = palette[((b[offset + i] & sizes[s]) / sizes[s]) + ((b[offset + i] & (sizes[s] << 4)) / (sizes[s] << 3))];
+					Color c = palette[((b[offset + i] & bitMasks[s]) / bitMasks[s]) + ((b[offset + i] & (bitMasks[s] << 4)) / (bitMasks[s] << 3))];
 					bitmap.SetPixel((x + s) * 4, y * 2, c);
 					bitmap.SetPixel((x + s) * 4 + 1, y * 2, c);
 					bitmap.SetPixel((x + s) * 4 + 2, y * 2, c);
