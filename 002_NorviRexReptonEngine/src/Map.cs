@@ -706,41 +706,41 @@ namespace NorviRex.Repton.Engine
 			int medOffsetY = 16 - (int)(this[this.reptonPoint].MoveSegmentY * 64);
 
 			// Work out the max size of the map to render
-			int xWidth;
-			int yPos;
+			int xOrigin;
+			int yOrigin;
 			int xWidthHalf;
-			int yPosHalf;
+			int yHeightHalf;
 			// For example, at 800x600 a stationary Repton's column is drawn at 32 + 5*64 = 352 px.
 			// The view covers Repton's column plus or minus 7 and his row plus or minus 6.
 			if (GameData.GameSettings.ScreenSize == new System.Drawing.Point(800, 600))
 			{
-				xWidth = this.reptonPoint.X-5;
-				yPos = this.reptonPoint.Y-4;
+				xOrigin = this.reptonPoint.X-5;
+				yOrigin = this.reptonPoint.Y-4;
 				xWidthHalf = 7;
-				yPosHalf = 6;
+				yHeightHalf = 6;
 			}
 			else if (GameData.GameSettings.ScreenSize == new System.Drawing.Point(1024, 768))
 			{
-				xWidth = this.reptonPoint.X-6;
-				yPos = this.reptonPoint.Y-5;
+				xOrigin = this.reptonPoint.X-6;
+				yOrigin = this.reptonPoint.Y-5;
 				xWidthHalf = 9;
-				yPosHalf = 7;
+				yHeightHalf = 7;
 			}
 			else
 			{
-				xWidth = this.reptonPoint.X-4;
-				yPos = this.reptonPoint.Y-3;
+				xOrigin = this.reptonPoint.X-4;
+				yOrigin = this.reptonPoint.Y-3;
 				xWidthHalf = 6;
-				yPosHalf = 5;
+				yHeightHalf = 5;
 			}
 
 
 			// Start the render
-			MapPoint p = new MapPoint(0, this.reptonPoint.Y - yPosHalf);
+			MapPoint p = new MapPoint(0, this.reptonPoint.Y - yHeightHalf);
 			// Tiles are drawn from bottom-right to top-left. Repton's cell is skipped here and
 			// drawn afterwards, then sprites, so both appear on top.
-			p.Y = this.reptonPoint.Y + yPosHalf;
-			while (p.Y >= (this.reptonPoint.Y - yPosHalf))
+			p.Y = this.reptonPoint.Y + yHeightHalf;
+			while (p.Y >= (this.reptonPoint.Y - yHeightHalf))
 			{
 				p.X = this.reptonPoint.X + xWidthHalf;
 				while (p.X >= (this.reptonPoint.X - xWidthHalf))
@@ -749,7 +749,7 @@ namespace NorviRex.Repton.Engine
 					{
 						Tile tile = this[p];
 						BitmapObject tBitmap = this.bitmapObject[tile.ImageIndex];
-						tBitmap.DrawBitmap(surface, medOffsetX + ((p.X - xWidth) * 64)  + (tile.MoveSegmentX * 64), (medOffsetY + (p.Y - yPos) * 64 + 64 * tile.MoveSegmentY));
+						tBitmap.DrawBitmap(surface, medOffsetX + ((p.X - xOrigin) * 64)  + (tile.MoveSegmentX * 64), (medOffsetY + (p.Y - yOrigin) * 64 + 64 * tile.MoveSegmentY));
 					}
 					p.X--;
 				}
@@ -775,13 +775,13 @@ namespace NorviRex.Repton.Engine
 				}
 			}
 
-			tBitmapObject.DrawBitmap(surface, medOffsetX + ((this.reptonPoint.X - xWidth) * 64) + (this[this.reptonPoint].MoveSegmentX * 64), (medOffsetY + (this.reptonPoint.Y - yPos) * 64) + 64 * this[this.reptonPoint].MoveSegmentY);
+			tBitmapObject.DrawBitmap(surface, medOffsetX + ((this.reptonPoint.X - xOrigin) * 64) + (this[this.reptonPoint].MoveSegmentX * 64), (medOffsetY + (this.reptonPoint.Y - yOrigin) * 64) + 64 * this[this.reptonPoint].MoveSegmentY);
 
 			foreach (Sprite tile in this.spriteList)
 			{
 				BitmapObject tBitmap = this.bitmapObject[tile.ImageIndex];
 
-				tBitmap.DrawBitmap(surface, medOffsetX + ((tile.MapPoint.X - xWidth) * 64)  + (tile.MoveSegmentX * 64), (medOffsetY + (tile.MapPoint.Y - yPos) * 64 + 64 * tile.MoveSegmentY));
+				tBitmap.DrawBitmap(surface, medOffsetX + ((tile.MapPoint.X - xOrigin) * 64)  + (tile.MoveSegmentX * 64), (medOffsetY + (tile.MapPoint.Y - yOrigin) * 64 + 64 * tile.MoveSegmentY));
 			}
 
 			this.RenderStatistics(surface);
